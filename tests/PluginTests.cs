@@ -110,7 +110,8 @@ namespace CustomizablePostProcessing.Tests
         [Fact]
         public void FixedUpdateCopiesConfigIntoTheProfile()
         {
-            var main = Load("[Bloom]\nThreshold = 7.5\n[General]\nRandomize = false\nStrength = 0.3\n");
+            var main = Load("[Bloom]\nThreshold = 7.5\n[General]\nRandomize = false\n");
+            Main.Weight.Value = 0.3f;
             float next = 10f;
             foreach (var entry in Entries().Where(entry => entry.Definition.Section != "General" && entry.Definition.Key != "Threshold"))
             {
@@ -214,6 +215,10 @@ namespace CustomizablePostProcessing.Tests
                 "Random Temperature Variance = 2\nRandom Tint Variance = 0\nRandom Vignette Intensity Variance = 0.03\n");
             for (int stage = 0; stage < 300; stage++)
             {
+                foreach (var offset in typeof(Main).GetFields(BindingFlags.Public | BindingFlags.Static).Where(field => field.FieldType == typeof(float)))
+                {
+                    offset.SetValue(null, 1000f);
+                }
                 var run = new GameObject("Run").AddComponent<RoR2.Run>();
                 run.GenerateStageRNG();
                 Assert.NotNull(run.stageRng);
