@@ -5,6 +5,8 @@
 using System;
 using System.Linq;
 using System.Reflection;
+using BepInEx;
+using BepInEx.Bootstrap;
 using CustomizablePostProcessing;
 using RiskOfOptions;
 using RiskOfOptions.Options;
@@ -18,7 +20,9 @@ namespace Example
     {
         public static void Main(string[] args)
         {
-            // The loader adds the plug-in to a game object, which runs its Awake.
+            // The options menu is installed, so the loader has loaded it first. Then it adds the
+            // plug-in to a game object, which runs its Awake.
+            Chainloader.PluginInfos["com.rune580.riskofoptions"] = new PluginInfo();
             var main = new GameObject("BepInEx_Manager").AddComponent<Main>();
 
             // The options menu.

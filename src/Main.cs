@@ -1,4 +1,5 @@
 using BepInEx;
+using BepInEx.Bootstrap;
 using BepInEx.Configuration;
 using RiskOfOptions;
 using RiskOfOptions.Options;
@@ -113,20 +114,13 @@ namespace CustomizablePostProcessing
             // The one icon sprite from the bundle is reused for the main page and for every
             // section page registered below.
             Sprite banan = cpp.LoadAsset<Sprite>("texCPPIcon.png");
-            ModSettingsManager.SetModIcon(banan);
-            // Each section gets its own mod GUID and display name so it shows as a separate
-            // settings page. The same GUID and name pair must be passed to every AddOption call
-            // meant for that page.
-            ModSettingsManager.SetModIcon(banan, "VELREZO.CustomizablePostProcessing.AO", "Ambient Occlusion");
-            ModSettingsManager.SetModIcon(banan, "VELREZO.CustomizablePostProcessing.AA", "Antialiasing");
-            ModSettingsManager.SetModIcon(banan, "VELREZO.CustomizablePostProcessing.AE", "Auto Exposure");
-            ModSettingsManager.SetModIcon(banan, "VELREZO.CustomizablePostProcessing.Bloom", "Bloom");
-            ModSettingsManager.SetModIcon(banan, "VELREZO.CustomizablePostProcessing.CA", "Chromatic Aberration");
-            ModSettingsManager.SetModIcon(banan, "VELREZO.CustomizablePostProcessing.CG", "Color Grading");
-            ModSettingsManager.SetModIcon(banan, "VELREZO.CustomizablePostProcessing.DOF", "Depth Of Field");
-            ModSettingsManager.SetModIcon(banan, "VELREZO.CustomizablePostProcessing.G", "Grain");
-            ModSettingsManager.SetModIcon(banan, "VELREZO.CustomizablePostProcessing.LD", "Lens Distortion");
-            ModSettingsManager.SetModIcon(banan, "VELREZO.CustomizablePostProcessing.V", "Vignette");
+            // The options menu is only a soft dependency. Its types are used in SetModIcons and
+            // AddOptions alone, which run only when the loader has loaded it, so the plug-in
+            // works without it.
+            if (Chainloader.PluginInfos.ContainsKey("com.rune580.riskofoptions"))
+            {
+                SetModIcons(banan);
+            }
             
             //AmbientOcclusion Config
             AmbientOcclusionThickness = Config.Bind<float>("Ambient Occlusion", "Thickness", 00f, "");
@@ -259,6 +253,38 @@ namespace CustomizablePostProcessing
             // take effect with no reassignment.
             PPV.sharedProfile = ProfileyBoy;
 
+            // As with the icons, the options are added only when the options menu is loaded.
+            if (Chainloader.PluginInfos.ContainsKey("com.rune580.riskofoptions"))
+            {
+                AddOptions();
+            }
+            // Antialiasing is set on the camera's PostProcessLayer rather than in the profile.
+            // That is why it hooks camera rig start instead of being set in FixedUpdate.
+            On.RoR2.CameraRigController.Start += AddAntialiasing;
+            // Hooking stage RNG generation gives one point per stage to reroll the random look.
+            On.RoR2.Run.GenerateStageRNG += Run_GenerateStageRNG;
+        }
+
+        private void SetModIcons(Sprite banan)
+        {
+            ModSettingsManager.SetModIcon(banan);
+            // Each section gets its own mod GUID and display name so it shows as a separate
+            // settings page. The same GUID and name pair must be passed to every AddOption call
+            // meant for that page.
+            ModSettingsManager.SetModIcon(banan, "VELREZO.CustomizablePostProcessing.AO", "Ambient Occlusion");
+            ModSettingsManager.SetModIcon(banan, "VELREZO.CustomizablePostProcessing.AA", "Antialiasing");
+            ModSettingsManager.SetModIcon(banan, "VELREZO.CustomizablePostProcessing.AE", "Auto Exposure");
+            ModSettingsManager.SetModIcon(banan, "VELREZO.CustomizablePostProcessing.Bloom", "Bloom");
+            ModSettingsManager.SetModIcon(banan, "VELREZO.CustomizablePostProcessing.CA", "Chromatic Aberration");
+            ModSettingsManager.SetModIcon(banan, "VELREZO.CustomizablePostProcessing.CG", "Color Grading");
+            ModSettingsManager.SetModIcon(banan, "VELREZO.CustomizablePostProcessing.DOF", "Depth Of Field");
+            ModSettingsManager.SetModIcon(banan, "VELREZO.CustomizablePostProcessing.G", "Grain");
+            ModSettingsManager.SetModIcon(banan, "VELREZO.CustomizablePostProcessing.LD", "Lens Distortion");
+            ModSettingsManager.SetModIcon(banan, "VELREZO.CustomizablePostProcessing.V", "Vignette");
+        }
+
+        private void AddOptions()
+        {
             // Slider min, max and increment only limit what the menu can set. Values typed into
             // the config file are passed through to the effects as they are.
             ModSettingsManager.AddOption(new StepSliderOption(Weight, new StepSliderConfig{increment=0.01f,min=0f,max=1f}));
@@ -335,11 +361,6 @@ namespace CustomizablePostProcessing
             ModSettingsManager.AddOption(new StepSliderOption(VignetteSmoothness, new StepSliderConfig {increment=0.01f,min=-15f,max=2f}), "VELREZO.CustomizablePostProcessing.V", "Vignette");
             ModSettingsManager.AddOption(new CheckBoxOption(VignetteRounded), "VELREZO.CustomizablePostProcessing.V", "Vignette");
             ModSettingsManager.AddOption(new GenericButtonOption("", "Vignette", "Note that upon hitting the Reset to default button, this menu does not visually update until you leave the settings and go back in.", "Reset to default", new UnityAction(ResetVignette)), "VELREZO.CustomizablePostProcessing.V", "Vignette");
-            // Antialiasing is set on the camera's PostProcessLayer rather than in the profile.
-            // That is why it hooks camera rig start instead of being set in FixedUpdate.
-            On.RoR2.CameraRigController.Start += AddAntialiasing;
-            // Hooking stage RNG generation gives one point per stage to reroll the random look.
-            On.RoR2.Run.GenerateStageRNG += Run_GenerateStageRNG;
         }
 
         /// <summary>
@@ -458,8 +479,8 @@ namespace CustomizablePostProcessing
             RandomRedVariance.Value = 2f;
             RandomGreenVariance.Value = 2f;
             RandomBlueVariance.Value = 2f;
-            RandomTintVariance.Value = 100f;
-            RandomTempVariance.Value = 100f;
+            RandomTintVariance.Value = 15f;
+            RandomTempVariance.Value = 15f;
             RandomVignetteVariance.Value = 0.3f;
         }
 
@@ -469,9 +490,9 @@ namespace CustomizablePostProcessing
         private void ResetColorGrading()
         {
             ColorGradingContrast.Value = 50f;
-            ColorGradingGain1.Value = 0f;
-            ColorGradingGain2.Value = 0f;
-            ColorGradingGain3.Value = 0f;
+            ColorGradingGain1.Value = 1f;
+            ColorGradingGain2.Value = 1f;
+            ColorGradingGain3.Value = 1f;
             ColorGradingGain4.Value = 2.866662f;
             ColorGradingHueShift.Value = 0f;
             ColorGradingPostExposure.Value = 0f;

@@ -1,5 +1,6 @@
 // Stand-in for the BepInEx mod loader (BepInEx, BepInEx.Configuration): the plug-in attributes, the
-// plug-in base class and a working config file, with only the members the plug-in uses.
+// plug-in base class, the loaded plug-ins and a working config file, with only the members the
+// plug-in uses.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -56,6 +57,21 @@ namespace BepInEx
             var info = (BepInPlugin)Attribute.GetCustomAttribute(GetType(), typeof(BepInPlugin));
             Config = new BepInEx.Configuration.ConfigFile(Path.Combine(Paths.ConfigPath, info.GUID + ".cfg"));
         }
+    }
+
+    public class PluginInfo
+    {
+    }
+}
+
+namespace BepInEx.Bootstrap
+{
+    public static class Chainloader
+    {
+        /// <summary>
+        /// The plug-ins the loader has loaded, by GUID. The host fills it.
+        /// </summary>
+        public static Dictionary<string, PluginInfo> PluginInfos { get; } = new Dictionary<string, PluginInfo>();
     }
 }
 

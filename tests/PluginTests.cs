@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using BepInEx;
+using BepInEx.Bootstrap;
 using BepInEx.Configuration;
 using CustomizablePostProcessing;
 using RiskOfOptions;
@@ -25,10 +26,16 @@ namespace CustomizablePostProcessing.Tests
         private string ConfigPath => Path.Combine(folder, "VELREZO.CustomizablePostProcessing.cfg");
 
         /// <summary>
-        /// Loads the plug-in as the loader does, with this test's config folder and the given file.
+        /// Loads the plug-in as the loader does, with this test's config folder and the given file,
+        /// after the options menu where it is installed.
         /// </summary>
-        private Main Load(string config = null)
+        private Main Load(string config = null, bool options = true)
         {
+            Chainloader.PluginInfos.Clear();
+            if (options)
+            {
+                Chainloader.PluginInfos["com.rune580.riskofoptions"] = new PluginInfo();
+            }
             Paths.ConfigPath = folder;
             if (config != null)
             {
@@ -83,6 +90,11 @@ namespace CustomizablePostProcessing.Tests
             Assert.Equal(new[] { "VELREZO.CustomizablePostProcessing", "AO", "AA", "AE", "Bloom", "CA", "CG", "DOF", "G", "LD", "V" },
                 ModSettingsManager.pages.Select(page => page.guid.Replace("VELREZO.CustomizablePostProcessing.", "")));
             Assert.All(ModSettingsManager.pages, page => Assert.Equal("texCPPIcon.png", page.icon.name));
+
+            // Without the options menu, a soft dependency, the plug-in loads all the same.
+            Load("[General]\nStrength = 0.5\n", options: false);
+            Assert.Empty(ModSettingsManager.pages);
+            Assert.Equal(0.5f, Main.ppHolder.GetComponent<PostProcessVolume>().weight);
         }
 
         [Fact]
@@ -312,7 +324,7 @@ namespace CustomizablePostProcessing.Tests
                 "Auto Exposure.Maximum = 0", "Auto Exposure.Speed Down = 2", "Auto Exposure.Speed Up = 1",
                 "Bloom.Intensity = 0.1976002", "Bloom.Soft Knee = 0", "Bloom.Threshold = 0",
                 "Chromatic Aberration.Fast Mode = False", "Chromatic Aberration.Intensity = 0",
-                "Color Grading.Contrast = 50", "Color Grading.Red Gain = 0", "Color Grading.Green Gain = 0", "Color Grading.Blue Gain = 0",
+                "Color Grading.Contrast = 50", "Color Grading.Red Gain = 1", "Color Grading.Green Gain = 1", "Color Grading.Blue Gain = 1",
                 "Color Grading.White Gain = 2.866662", "Color Grading.Hue Shift = 0", "Color Grading.Post Exposure = 0",
                 "Color Grading.Saturation = -9.610426", "Color Grading.Temperature = 0", "Color Grading.Tint = 0",
                 "Depth Of Field.Focus Distance = 5", "Depth Of Field.Focal Length = 0", "Depth Of Field.Aperture = 15",
@@ -321,7 +333,7 @@ namespace CustomizablePostProcessing.Tests
                 "Vignette.Intensity = 0", "Vignette.Roundness = 1", "Vignette.Smoothness = 0.2", "Vignette.Rounded = False",
                 "General.Strength = 1", "General.Randomize = True", "General.Random Contrast Variance = 25",
                 "General.Random Red Gain Variance = 2", "General.Random Green Gain Variance = 2", "General.Random Blue Gain Variance = 2",
-                "General.Random Temperature Variance = 100", "General.Random Tint Variance = 100", "General.Random Vignette Intensity Variance = 0.3",
+                "General.Random Temperature Variance = 15", "General.Random Tint Variance = 15", "General.Random Vignette Intensity Variance = 0.3",
             };
             Assert.Equal(expected.OrderBy(line => line), Entries().Select(Text).OrderBy(line => line));
 
