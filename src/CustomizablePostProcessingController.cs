@@ -1,14 +1,5 @@
-using System.Runtime.CompilerServices;
-using System.Security;
-using System.Security.Permissions;
-using BepInEx;
 using UnityEngine;
 using UnityEngine.Rendering.PostProcessing;
-using RoR2;
-using RoR2.Orbs;
-using RiskOfOptions;
-using RiskOfOptions.Options;
-using RiskOfOptions.OptionConfigs;
 
 namespace CustomizablePostProcessing
 {

@@ -6,11 +6,9 @@ using RiskOfOptions.Options;
 using RiskOfOptions.OptionConfigs;
 using RoR2;
 using System;
-using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.Events;
-using UnityEngine.Rendering;
 using UnityEngine.Rendering.PostProcessing;
 
 namespace CustomizablePostProcessing

@@ -1,4 +1,4 @@
-// Stand-in for the game (RoR2, RoR2.Orbs) and its hook events (On.RoR2): a plain replacement. The
+// Stand-in for the game (RoR2) and its hook events (On.RoR2): a plain replacement. The
 // game's methods that the plug-in hooks run through every hook added to their event, the last added
 // outermost, each given orig that runs the next hook and at last the method's own body.
 using System;
@@ -32,13 +32,6 @@ namespace RoR2
         {
             On.RoR2.Run.Call(this, self => self.stageRng = new System.Random());
         }
-    }
-}
-
-namespace RoR2.Orbs
-{
-    internal class OrbManager
-    {
     }
 }
 
