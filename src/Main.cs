@@ -111,13 +111,13 @@ namespace CustomizablePostProcessing
             cpp = AssetBundle.LoadFromFile(Assembly.GetExecutingAssembly().Location.Replace("CustomizablePostProcessing.dll", "customizablepostprocessing"));
             // The one icon sprite from the bundle is reused for the main page and for every
             // section page registered below.
-            Sprite banan = cpp.LoadAsset<Sprite>("texCPPIcon.png");
+            Sprite icon = cpp.LoadAsset<Sprite>("texCPPIcon.png");
             // The options menu is only a soft dependency. Its types are used in SetModIcons and
             // AddOptions alone, which run only when the loader has loaded it, so the plug-in
             // works without it.
             if (Chainloader.PluginInfos.ContainsKey("com.rune580.riskofoptions"))
             {
-                SetModIcons(banan);
+                SetModIcons(icon);
             }
             
             //AmbientOcclusion Config
@@ -217,39 +217,39 @@ namespace CustomizablePostProcessing
             PPV.priority = 48f;
             // The profile is built in code rather than loaded as an asset. It is kept across loads
             // for the same reason as the holder.
-            var ProfileyBoy = ScriptableObject.CreateInstance<PostProcessProfile>();
-            GameObject.DontDestroyOnLoad(ProfileyBoy);
-            ProfileyBoy.name = "ppCustomizablePostProcessing";
+            var profile = ScriptableObject.CreateInstance<PostProcessProfile>();
+            GameObject.DontDestroyOnLoad(profile);
+            profile.name = "ppCustomizablePostProcessing";
             // Each AddSettings result is kept in a static field, so FixedUpdate can write into the
             // live profile. Without that, a copy would have to be looked up again every tick.
-            grading = ProfileyBoy.AddSettings<ColorGrading>();
+            grading = profile.AddSettings<ColorGrading>();
             // With every override set to true, each parameter of this profile replaces the blended
             // value from lower volumes. Parameters never written in FixedUpdate therefore keep
             // their library defaults instead of the scene's.
             grading.SetAllOverridesTo(true);
-            bloom = ProfileyBoy.AddSettings<Bloom>();
+            bloom = profile.AddSettings<Bloom>();
             bloom.SetAllOverridesTo(true);
-            lensdist = ProfileyBoy.AddSettings<LensDistortion>();
+            lensdist = profile.AddSettings<LensDistortion>();
             lensdist.SetAllOverridesTo(true);
-            ao = ProfileyBoy.AddSettings<AmbientOcclusion>();
+            ao = profile.AddSettings<AmbientOcclusion>();
             ao.SetAllOverridesTo(true);
-            autoex = ProfileyBoy.AddSettings<AutoExposure>();
+            autoex = profile.AddSettings<AutoExposure>();
             autoex.SetAllOverridesTo(true);
-            chromab = ProfileyBoy.AddSettings<ChromaticAberration>();
+            chromab = profile.AddSettings<ChromaticAberration>();
             chromab.SetAllOverridesTo(true);
-            dof = ProfileyBoy.AddSettings<DepthOfField>();
+            dof = profile.AddSettings<DepthOfField>();
             dof.SetAllOverridesTo(true);
-            grain = ProfileyBoy.AddSettings<Grain>();
+            grain = profile.AddSettings<Grain>();
             grain.SetAllOverridesTo(true);
-            mblur = ProfileyBoy.AddSettings<MotionBlur>();
+            mblur = profile.AddSettings<MotionBlur>();
             mblur.SetAllOverridesTo(true);
-            ssr = ProfileyBoy.AddSettings<ScreenSpaceReflections>();
+            ssr = profile.AddSettings<ScreenSpaceReflections>();
             ssr.SetAllOverridesTo(true);
-            vign = ProfileyBoy.AddSettings<Vignette>();
+            vign = profile.AddSettings<Vignette>();
             vign.SetAllOverridesTo(true);
             // sharedProfile uses this profile object directly. Later writes to the stored settings
             // take effect with no reassignment.
-            PPV.sharedProfile = ProfileyBoy;
+            PPV.sharedProfile = profile;
 
             // As with the icons, the options are added only when the options menu is loaded.
             if (Chainloader.PluginInfos.ContainsKey("com.rune580.riskofoptions"))
@@ -263,22 +263,22 @@ namespace CustomizablePostProcessing
             On.RoR2.Run.GenerateStageRNG += Run_GenerateStageRNG;
         }
 
-        private void SetModIcons(Sprite banan)
+        private void SetModIcons(Sprite icon)
         {
-            ModSettingsManager.SetModIcon(banan);
+            ModSettingsManager.SetModIcon(icon);
             // Each section gets its own mod GUID and display name so it shows as a separate
             // settings page. The same GUID and name pair must be passed to every AddOption call
             // meant for that page.
-            ModSettingsManager.SetModIcon(banan, "VELREZO.CustomizablePostProcessing.AO", "Ambient Occlusion");
-            ModSettingsManager.SetModIcon(banan, "VELREZO.CustomizablePostProcessing.AA", "Antialiasing");
-            ModSettingsManager.SetModIcon(banan, "VELREZO.CustomizablePostProcessing.AE", "Auto Exposure");
-            ModSettingsManager.SetModIcon(banan, "VELREZO.CustomizablePostProcessing.Bloom", "Bloom");
-            ModSettingsManager.SetModIcon(banan, "VELREZO.CustomizablePostProcessing.CA", "Chromatic Aberration");
-            ModSettingsManager.SetModIcon(banan, "VELREZO.CustomizablePostProcessing.CG", "Color Grading");
-            ModSettingsManager.SetModIcon(banan, "VELREZO.CustomizablePostProcessing.DOF", "Depth Of Field");
-            ModSettingsManager.SetModIcon(banan, "VELREZO.CustomizablePostProcessing.G", "Grain");
-            ModSettingsManager.SetModIcon(banan, "VELREZO.CustomizablePostProcessing.LD", "Lens Distortion");
-            ModSettingsManager.SetModIcon(banan, "VELREZO.CustomizablePostProcessing.V", "Vignette");
+            ModSettingsManager.SetModIcon(icon, "VELREZO.CustomizablePostProcessing.AO", "Ambient Occlusion");
+            ModSettingsManager.SetModIcon(icon, "VELREZO.CustomizablePostProcessing.AA", "Antialiasing");
+            ModSettingsManager.SetModIcon(icon, "VELREZO.CustomizablePostProcessing.AE", "Auto Exposure");
+            ModSettingsManager.SetModIcon(icon, "VELREZO.CustomizablePostProcessing.Bloom", "Bloom");
+            ModSettingsManager.SetModIcon(icon, "VELREZO.CustomizablePostProcessing.CA", "Chromatic Aberration");
+            ModSettingsManager.SetModIcon(icon, "VELREZO.CustomizablePostProcessing.CG", "Color Grading");
+            ModSettingsManager.SetModIcon(icon, "VELREZO.CustomizablePostProcessing.DOF", "Depth Of Field");
+            ModSettingsManager.SetModIcon(icon, "VELREZO.CustomizablePostProcessing.G", "Grain");
+            ModSettingsManager.SetModIcon(icon, "VELREZO.CustomizablePostProcessing.LD", "Lens Distortion");
+            ModSettingsManager.SetModIcon(icon, "VELREZO.CustomizablePostProcessing.V", "Vignette");
         }
 
         private void AddOptions()
