@@ -335,7 +335,7 @@ namespace CustomizablePostProcessing
 
             ModSettingsManager.AddOption(new StepSliderOption(ChromaticAberrationIntensity, new StepSliderConfig{increment=0.01f,min=-1f,max=100f}),"VELREZO.CustomizablePostProcessing.CA", "Chromatic Aberration");
             ModSettingsManager.AddOption(new CheckBoxOption(ChromaticAberrationFastMode), "VELREZO.CustomizablePostProcessing.CA", "Chromatic Aberration");
-            ModSettingsManager.AddOption(new GenericButtonOption("", "Chromatic Aberration", "Note that upon hitting the Reset to default button, this menu does not visually update until you leave the settings and go back in.", "Reset to default", new UnityAction(ResetChromaticAbberation)), "VELREZO.CustomizablePostProcessing.CA", "Chromatic Aberration");
+            ModSettingsManager.AddOption(new GenericButtonOption("", "Chromatic Aberration", "Note that upon hitting the Reset to default button, this menu does not visually update until you leave the settings and go back in.", "Reset to default", new UnityAction(ResetChromaticAberration)), "VELREZO.CustomizablePostProcessing.CA", "Chromatic Aberration");
 
             ModSettingsManager.AddOption(new StepSliderOption(DepthOfFieldAperture, new StepSliderConfig{increment=0.01f,min=0f,max=15f}), "VELREZO.CustomizablePostProcessing.DOF", "Depth Of Field");
             ModSettingsManager.AddOption(new StepSliderOption(DepthOfFieldFocalLength, new StepSliderConfig{increment=0.01f,min=0f,max=1000f}), "VELREZO.CustomizablePostProcessing.DOF", "Depth Of Field");
@@ -528,7 +528,7 @@ namespace CustomizablePostProcessing
             AutoExposureSpeedUp.Value = 1f;
         }
 
-        private void ResetChromaticAbberation()
+        private void ResetChromaticAberration()
         {
             ChromaticAberrationFastMode.Value = false;
             ChromaticAberrationIntensity.Value = 0f;
