@@ -5,7 +5,6 @@ using RiskOfOptions;
 using RiskOfOptions.Options;
 using RiskOfOptions.OptionConfigs;
 using RoR2;
-using System;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.Events;
@@ -387,7 +386,7 @@ namespace CustomizablePostProcessing
             // Random.Next excludes its upper bound, and the float variance is truncated to int
             // first. A variance of 25 gives a whole number from -25 to 24, and 25.9 gives the same
             // range. A variance of 0 gives Next(0, 0), which returns 0.
-            RandomContrast = (float)Math.Round((double)random.Next((int)-RandomContrastVariance.Value, (int)RandomContrastVariance.Value));
+            RandomContrast = random.Next((int)-RandomContrastVariance.Value, (int)RandomContrastVariance.Value);
             Debug.Log("Random Contrast is " + RandomContrast);
         }
 
@@ -395,7 +394,7 @@ namespace CustomizablePostProcessing
         {
             // Next(-5, 2) yields -5 to 1, so the bloom offset is one of -0.5, -0.4, …, 0.1. It
             // does not depend on any config variance.
-            RandomBloom = (float)Math.Round((double)random.Next(-5, 2), MidpointRounding.ToEven) * 0.1f;
+            RandomBloom = random.Next(-5, 2) * 0.1f;
             Debug.Log("Random Bloom is " + RandomBloom);
         }
 
@@ -404,35 +403,35 @@ namespace CustomizablePostProcessing
             // The variance is scaled by 100 so the draw is a whole number of hundredths. For
             // example, 2 gives -200 to 199, so the offset ranges from -2.00 to 1.99 in steps of
             // 0.01. Variance values finer than 0.01 are cut off by the int cast.
-            RandomRed = (float)Math.Round((double)random.Next((int)(-RandomRedVariance.Value * 100), (int)(RandomRedVariance.Value * 100)), MidpointRounding.ToEven) * 0.01f;
+            RandomRed = random.Next((int)(-RandomRedVariance.Value * 100), (int)(RandomRedVariance.Value * 100)) * 0.01f;
             Debug.Log("Random Red is " + RandomRed);
         }
 
         private void RandomizeGreen()
         {
             // Same hundredths scaling as red: a variance of 2 gives an offset from -2.00 to 1.99.
-            RandomGreen = (float)Math.Round((double)random.Next((int)(-RandomGreenVariance.Value * 100), (int)(RandomGreenVariance.Value * 100)), MidpointRounding.ToEven) * 0.01f;
+            RandomGreen = random.Next((int)(-RandomGreenVariance.Value * 100), (int)(RandomGreenVariance.Value * 100)) * 0.01f;
             Debug.Log("Random Green is " + RandomGreen);
         }
 
         private void RandomizeBlue()
         {
             // Same hundredths scaling as red: a variance of 2 gives an offset from -2.00 to 1.99.
-            RandomBlue = (float)Math.Round((double)random.Next((int)(-RandomBlueVariance.Value * 100), (int)(RandomBlueVariance.Value * 100)), MidpointRounding.ToEven) * 0.01f;
+            RandomBlue = random.Next((int)(-RandomBlueVariance.Value * 100), (int)(RandomBlueVariance.Value * 100)) * 0.01f;
             Debug.Log("Random Blue is " + RandomBlue);
         }
 
         private void RandomizeTint()
         {
             // Whole-number offset with an exclusive upper bound. A variance of 15 gives -15 to 14.
-            RandomTint = (float)Math.Round((double)random.Next((int)-RandomTintVariance.Value, (int)RandomTintVariance.Value));
+            RandomTint = random.Next((int)-RandomTintVariance.Value, (int)RandomTintVariance.Value);
             Debug.Log("Random Tint is " + RandomTint);
         }
 
         private void RandomizeTemp()
         {
             // Whole-number offset with an exclusive upper bound. A variance of 15 gives -15 to 14.
-            RandomTemp = (float)Math.Round((double)random.Next((int)-RandomTempVariance.Value, (int)RandomTempVariance.Value));
+            RandomTemp = random.Next((int)-RandomTempVariance.Value, (int)RandomTempVariance.Value);
             Debug.Log("Random Temp is " + RandomTemp);
         }
 
@@ -440,19 +439,19 @@ namespace CustomizablePostProcessing
         {
             // Next(0, 255) yields 0 to 254, which always fits the byte cast in FixedUpdate without
             // wrapping.
-            RandomVignetteColor1 = (float)Math.Round((double)random.Next(0, 255));
+            RandomVignetteColor1 = random.Next(0, 255);
             Debug.Log("Random Vignette Color 1 is " + RandomVignetteColor1);
         }
 
         private void RandomizeVignetteColor2()
         {
-            RandomVignetteColor2 = (float)Math.Round((double)random.Next(0, 255));
+            RandomVignetteColor2 = random.Next(0, 255);
             Debug.Log("Random Vignette Color 2 is " + RandomVignetteColor2);
         }
 
         private void RandomizeVignetteColor3()
         {
-            RandomVignetteColor3 = (float)Math.Round((double)random.Next(0, 255));
+            RandomVignetteColor3 = random.Next(0, 255);
             Debug.Log("Random Vignette Color 3 is " + RandomVignetteColor3);
         }
 
@@ -461,7 +460,7 @@ namespace CustomizablePostProcessing
             // Zero-or-above offset in hundredths. A variance of 0.3 draws 0 to 29 from the scaled
             // int bound, giving 0.00 to 0.29. The bound comes from truncating the float product,
             // so it can land one step lower than the decimal value suggests.
-            RandomVignetteIntensity = (float)Math.Round((double)random.Next(0, (int)(RandomVignetteVariance.Value * 100)), MidpointRounding.ToEven) * 0.01f;
+            RandomVignetteIntensity = random.Next(0, (int)(RandomVignetteVariance.Value * 100)) * 0.01f;
             Debug.Log("Random Vignette Intensity is " + RandomVignetteIntensity);
         }
 
@@ -614,7 +613,7 @@ namespace CustomizablePostProcessing
             vign.smoothness.value = VignetteSmoothness.Value;
             // With Randomize on, the stage's stored offsets are added to the user's base values.
             // So the config always holds the base, and the random part is never saved.
-            if (Randomize.Value == true)
+            if (Randomize.Value)
             {
                 // The channels are rolled as floats from 0 to 254 and cast to bytes. Alpha stays
                 // at full 255, so only the hue of the vignette varies.
