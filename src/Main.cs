@@ -114,7 +114,8 @@ namespace CustomizablePostProcessing
             // The options menu is only a soft dependency. Its types are used in SetModIcons and
             // AddOptions alone, which run only when the loader has loaded it, so the plug-in
             // works without it.
-            if (Chainloader.PluginInfos.ContainsKey("com.rune580.riskofoptions"))
+            bool hasOptionsMenu = Chainloader.PluginInfos.ContainsKey("com.rune580.riskofoptions");
+            if (hasOptionsMenu)
             {
                 SetModIcons(icon);
             }
@@ -251,7 +252,7 @@ namespace CustomizablePostProcessing
             PPV.sharedProfile = profile;
 
             // As with the icons, the options are added only when the options menu is loaded.
-            if (Chainloader.PluginInfos.ContainsKey("com.rune580.riskofoptions"))
+            if (hasOptionsMenu)
             {
                 AddOptions();
             }
